@@ -104,6 +104,7 @@ public class GameManager: MonoBehaviour {
 
     void Update() {
         runMode();
+        testSaveGameControls();
     }
 
     /// <summary>

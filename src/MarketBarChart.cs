@@ -112,7 +112,7 @@ public class MarketBarChart : MonoBehaviour
 
 				mBar.sizeDelta = new Vector2(30, newHeight);
 
-				Color barColor = barColor(magnitude);
+				Color barColor = this.barColor(magnitude);
 
 				mBar.gameObject.GetComponent<Image>().color = barColor;
 			}

@@ -102,9 +102,6 @@ public class SaveGame : MonoBehaviour
         return JsonUtility.ToJson(gameManagerSaveState);
     }
     
-    /// <summary>
-    /// currentInvestment is not copied here, so a loaded game restores the default of 0.
-    /// </summary>
     public string copyMarket()
     {
         MarketSaveState marketSaveState = new MarketSaveState();
@@ -117,6 +114,7 @@ public class SaveGame : MonoBehaviour
         marketSaveState.marketChangeRateLow = this.market.marketChangeRateLow;
         marketSaveState.marketMultiplier = this.market.marketMultiplier;
         marketSaveState.marketRateOfReturn = this.market.marketRateOfReturn;
+        marketSaveState.currentInvestment = this.market.currentInvestment;
 
 
         return JsonUtility.ToJson(marketSaveState);

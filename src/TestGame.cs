@@ -13,8 +13,7 @@ public class TestGame : MonoBehaviour
     void Start()
     {
         gameManager = FindObjectOfType<GameManager>().GetComponent<GameManager>();
-        // Base buyout prices must be loaded before createBusiness looks them up.
-        gameManager.initializeBaseBuyoutPrices();
+        // Base buyout prices were already loaded by GameManager.Awake.
         StartCoroutine(testEndgameCityEventBug());
     }
 
