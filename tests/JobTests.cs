@@ -308,4 +308,133 @@ public class JobTests : Play
         Assert.True(slider.collapsed);
         Assert.Equal(-4.5f, ui.TURN_SUMMARY_BUTTON.transform.position.y);
     }
+
+    [Fact]
+    public void aCityEventOffersTwoDecisionsAndShowsTheOutcome()
+    {
+        newGame();
+        only("RosperTradeDeal");
+        run("click advanceToNextTurn");
+        Assert.Equal("Trade Deal with City of Rosper", text("cityEventTitleText"));
+        Assert.Equal("Avoid trade", text("cityEventPanel_decisionTwoText"));
+        Assert.False(shown("nextTurnPanel"));
+        run("click cityEventPanel_decisionOne", "wait 0.1");
+        Assert.Equal("Trade deal secured!", text("cityEventResultDescriptionText"));
+        Assert.Empty(game.cityEventManager.cityEvents);
+        run("click closeCityEventResultPanel");
+        Assert.True(shown("nextTurnPanel"));
+        int cash = game.cash;
+        run("click closeNextTurnPanel", "click advanceToNextTurn");
+        Assert.Equal(cash + 5 - 9, game.cash);
+    }
+
+    [Fact]
+    public void theHintPanelGivesTheMostPressingHint()
+    {
+        newGame();
+        run("click displayHintPanel");
+        Assert.StartsWith("Your town has no people.", text("hintText"));
+        run("click closeHintPanel", "click displayExpensesPanel", "click Water-", "click closeExpensesPanel", "click displayHintPanel");
+        Assert.StartsWith("Your Water spending is at zero!", text("hintText"));
+    }
+
+    [Fact]
+    public void helpTextOverlaysShowOnHoverAndFollowTheSetting()
+    {
+        newGame();
+        Assert.False(shown("objectsToHide"));
+        run("hover HelpText");
+        Assert.True(shown("objectsToHide"));
+        run("hover TOPBAR_cashInfo");
+        Assert.False(shown("objectsToHide"));
+        run("key Escape", "click displaySettingsPanel", "set helpTextToggle false", "click save");
+        Assert.False(shown("HelpText"));
+        Assert.Equal("False", File.ReadAllText("Assets/Resources/game_settings.csv"));
+    }
+
+    [Fact]
+    public void hoveringTheTopBarABusinessOrAPersonShowsItsText()
+    {
+        newGame();
+        run("hover TOPBAR_peopleInfo");
+        Assert.Equal("Population of Trenn", text("textBoxDisplayText"));
+        hire();
+        build("Farm", 960, 540, "Green Acres");
+        run("hover Farm(Clone)");
+        Assert.Equal("Green Acres", text("textBoxDisplayText"));
+        run("click displayUnemployedPeoplePanel", "hover Person(Clone)");
+        Assert.Equal(game.people[0].firstName + " " + game.people[0].lastName, text("textBoxDisplayText"));
+        run("hover TOPBAR_cashInfo", "hover HelpText");
+        Assert.False(shown("textBoxDisplay"));
+    }
+
+    [Fact]
+    public void escapeOpensOptionsThatCloseOpenSettingsAndGoToTheMainMenu()
+    {
+        newGame();
+        run("key Escape");
+        Assert.True(shown("optionsPanel"));
+        Assert.Equal("optionsPanel", game.currentMode);
+        run("key Escape");
+        Assert.False(shown("optionsPanel"));
+        run("key Escape", "click closeOptionsPanel");
+        Assert.False(shown("optionsPanel"));
+        Assert.Equal("ingame", game.currentMode);
+        run("key Escape", "click displaySettingsPanel");
+        Assert.True(shown("musicVolumeSlider"));
+        run("click closeSettingsPanel", "click goToMainMenu", "wait 0.1");
+        Assert.True(shown("startNewGame"));
+        Assert.Equal("MainMenu", Sound.currentState);
+    }
+
+    [Fact]
+    public void theGameEndsAtTurnSixtyAndIsLostWithoutCash()
+    {
+        newGame();
+        game.cityEventManager.cityEvents.Clear();
+        game.currentTurn = 59;
+        run("click advanceToNextTurn");
+        Assert.False(shown("nextTurnPanel"));
+        run("click advanceToNextTurn", "wait 1.2");
+        Assert.StartsWith("End of Game Cash: " + game.cash + "K", text("endOfGameText"));
+        Assert.Equal("endGameMusic0", sound.musicSource.clip.name);
+        Player.reset();
+        newGame();
+        game.cash = 9;
+        run("click advanceToNextTurn");
+        Assert.True(game.gameLost);
+        Assert.StartsWith("After the town reserve fund was completely depleted", text("lostGameDescriptionText"));
+        run("key Escape");
+        Assert.False(shown("optionsPanel"));
+    }
+
+    [Fact]
+    public void sKeySavesTheGameAndLKeyPrintsItBack()
+    {
+        newGame();
+        hire();
+        game.market.currentInvestment = 120;
+        run("key S");
+        string saved = File.ReadAllText("SaveGames/testSave.json");
+        var package = JsonUtility.FromJson<SaveGame.Package>(saved);
+        var state = JsonUtility.FromJson<SaveGame.GameManagerSaveState>(package.gameManagerSaveState);
+        Assert.Equal(500, state.cash);
+        Assert.Equal(1, state.currentTurn);
+        Assert.Single(state.people);
+        Assert.Equal(120f, JsonUtility.FromJson<SaveGame.MarketSaveState>(package.marketSaveState).currentInvestment);
+        run("key L");
+        Assert.Contains("GameManager cash: 500", printed.ToString());
+        Assert.Contains("GameManager currentTurn: 1", printed.ToString());
+        Assert.Contains("GameManager people: 1", printed.ToString());
+        Assert.Contains("Market currentInvestment: 120", printed.ToString());
+    }
+
+    [Fact]
+    public void theTestGameHarnessFastForwardsFiftyEightTurns()
+    {
+        newGame();
+        run("add TestGame", "wait 1.5");
+        Assert.Equal(59, game.currentTurn);
+        Assert.True(game.cash > 9000);
+    }
 }

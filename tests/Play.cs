@@ -55,11 +55,11 @@ public abstract class Play : IDisposable
         foreach (string command in commands) Player.run(command);
     }
 
-    /// <summary>The game scene past its welcome screen.</summary>
+    /// <summary>New Game from the main menu, past the welcome screen.</summary>
     protected static void newGame()
     {
-        Player.loadScene("game");
-        run("click startGame");
+        Player.loadScene("main-menu");
+        run("click startNewGame", "wait 0.05", "click startGame");
     }
 
     protected static GameManager game { get { return UnityEngine.Object.FindObjectOfType<GameManager>(); } }
