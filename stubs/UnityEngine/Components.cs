@@ -52,8 +52,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public AudioClip() { }
-
         public AudioClip(string name) { this.name = name; }
     }
 

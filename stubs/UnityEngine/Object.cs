@@ -71,8 +71,6 @@ namespace UnityEngine
         internal bool kept;
         bool active = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -151,7 +149,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -172,12 +170,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
-
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
-
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
     public class RectTransform : Transform
