@@ -13,7 +13,6 @@ public class TestGame : MonoBehaviour
     void Start()
     {
         gameManager = FindObjectOfType<GameManager>().GetComponent<GameManager>();
-        // Base buyout prices were already loaded by GameManager.Awake.
         StartCoroutine(testEndgameCityEventBug());
     }
 
