@@ -119,16 +119,14 @@ public class DataManager : MonoBehaviour
 
     public int getPopulationGain(){
         int currentPopulation = gameManager.people.Count;
-        // Assumes turnData holds one entry per turn starting at turn 1; index currentTurn - 2 is
-        // the turn before the last logged one.
-        int lastPopulation = turnData[gameManager.currentTurn - 2].peopleCount;
+        // Index currentTurn - 1 is the snapshot logged at the end of the turn before the one just played.
+        int lastPopulation = turnData[gameManager.currentTurn - 1].peopleCount;
         return currentPopulation - lastPopulation;
     }
 
     public int getIncomeGain(){
         int currentCash = gameManager.cash;
-        // Uses index currentTurn - 1, one later than getPopulationGain, so the two compare against
-        // different turns.
+        // Compares against the same logged turn as getPopulationGain.
         int lastCash = turnData[gameManager.currentTurn - 1].cash;
         return currentCash - lastCash;
     }

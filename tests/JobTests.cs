@@ -269,6 +269,7 @@ public class JobTests : Play
         Person person = hire();
         BusinessGraphic farm = build("Farm", 960, 540, "Green Acres");
         employ(960, 540);
+        hire();
         int income = game.getBusinessIncome(farm.business);
         int tax = System.Convert.ToInt32(income * 0.1);
         int personCash = person.cash, businessCash = farm.business.cash;
@@ -281,9 +282,12 @@ public class JobTests : Play
         Assert.Equal(tax.ToString(), text("taxRevenueText"));
         Assert.Equal("9", text("expenseText"));
         Assert.Equal((game.cash - 500).ToString(), text("incomeGainText"));
+        Assert.Equal("2", text("populationGainText"));
         Assert.False(shown("TOPBAR"));
         run("click closeNextTurnPanel");
         Assert.True(shown("TURN_SUMMARY_BUTTON"));
+        run("click advanceToNextTurn");
+        Assert.Equal("0", text("populationGainText"));
     }
 
     [Fact]
