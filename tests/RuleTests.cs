@@ -355,6 +355,16 @@ public class RuleTests : Play
         Assert.StartsWith("It looks like your business, Mill, has no workers.", hint.hintText());
         game.people.Clear();
         Assert.StartsWith("It looks like you have a business but no one", hint.hintText());
+        Person worker = new Person();
+        game.people.Add(worker);
+        game.ownedBusinesses[0].addWorker(worker);
+        game.market.marketRateOfReturn = 0.1f;
+        Assert.StartsWith("It looks like the Market would make you a great return", hint.hintText());
+        game.market.currentInvestment = 50;
+        Assert.StartsWith("Consider investing more in the market", hint.hintText());
+        game.cash = 45;
+        game.totalExpenseFromLastTurn = 20;
+        Assert.StartsWith("Looks like you're doing good!", hint.hintText());
     }
 
     [Fact]
