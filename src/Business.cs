@@ -51,8 +51,7 @@ public class Business {
 		person.status = "Citizen - Unemployed";
 		numberOfWorkers -= 1;
 		// Income is recomputed before the list shrinks, but it reads numberOfWorkers, which is
-		// already decremented. When it reaches 0 the old income is kept, because getIncomePerTurn
-		// only writes when workers exist.
+		// already decremented. When it reaches 0 the income drops to 0.
 		incomePerTurn = getIncomePerTurn();
 		workers.Remove(person);
 		if(owner == person){
@@ -110,6 +109,8 @@ public class Business {
 			} else{
 				incomePerTurn = 0;
 			}
+		} else{
+			incomePerTurn = 0;
 		}
 		return incomePerTurn;
 	}

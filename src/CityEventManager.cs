@@ -64,14 +64,11 @@ public class CityEventManager : MonoBehaviour {
 			}
 
 			// The highest chance wins. An exact tie with the current top event ends the search
-			// with a random pick from all qualified events. The first event always ties with
-			// itself, so any non-empty selection ends in a random pick.
+			// with a random pick from all qualified events.
 			if(cityEvent.chanceOfEvent > topEvent.chanceOfEvent){
 				topEvent = cityEvent;
-			} else if (cityEvent.chanceOfEvent == topEvent.chanceOfEvent){
-				// Rounding Range(0, n-1) gives the first and last items half the weight of the
-				// middle ones.
-				int index = Mathf.RoundToInt(UnityEngine.Random.Range(0f, selectedEvents.Count - 1f));
+			} else if (cityEvent != topEvent && cityEvent.chanceOfEvent == topEvent.chanceOfEvent){
+				int index = UnityEngine.Random.Range(0, selectedEvents.Count);
 				topEvent = selectedEvents[index];
 				break;
 			}

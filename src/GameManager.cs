@@ -152,15 +152,13 @@ public class GameManager: MonoBehaviour {
     }
 
     /// <summary>
-    /// Reads a two-column CSV from the working directory's Assets/Resources folder, so the path
-    /// depends on where the process starts. Cells equal to the header names are skipped, which
-    /// skips the header row. A line without a comma makes content[1] throw
-    /// IndexOutOfRangeException.
+    /// Reads a two-column CSV from Resources, which a built player carries with it. Cells equal
+    /// to the header names are skipped, which skips the header row. A line without a comma makes
+    /// content[1] throw IndexOutOfRangeException.
     /// </summary>
     public void loadNamesOfPeople() {
-        string path = Directory.GetCurrentDirectory() + "/Assets/Resources/possible_names.csv";
-        using (StreamReader inputStream = new StreamReader(path)) {
-            while (!inputStream.EndOfStream) {
+        using (StringReader inputStream = new StringReader(Resources.Load<TextAsset>("possible_names").text)) {
+            while (inputStream.Peek() != -1) {
                 string inputLine = inputStream.ReadLine();
                 var content = inputLine.Split(',');
                 if (content[0] != "FirstName") {
@@ -654,7 +652,7 @@ public class GameManager: MonoBehaviour {
         var income = (float) business.getIncomePerTurn();
         // Apply market income bonus
         if (market.marketMultiplier <= -0.9f && market.marketMultiplier >= -1.0f) {
-            income *= 0.9f;
+            income *= 0.1f;
         }
         else if (market.marketMultiplier > -0.9f && market.marketMultiplier <= -0.3f) {
             income *= 0.3f;
@@ -828,8 +826,11 @@ public class GameManager: MonoBehaviour {
                 currentPerson = people[0];
             }
             // The person is removed before cycling, so the index now points at their successor.
-            // Cycling then moves one step further.
+            // Stepping back first lets cycling, which needs two people left, land on that successor.
             availablePeople.Remove(currentAvailablePerson);
+            if (availablePeople.Count > 1) {
+                currentAvailablePersonIndex = currentAvailablePersonIndex - 1;
+            }
             cycleToNextAvailablePerson();
             cash = cash - currentOfferCash;
             currentOfferCash = 0;

@@ -51,10 +51,21 @@ public class StarvingTraveler : MonoBehaviour, ICityEvent
             cityEventManager.gameManager.uiManager.displayCityEventResultPanel();
         }
         if(decision == "Turn Them Away"){
-            // Turning the traveler away only reports the exile of people[0]; that person stays in
-            // people.
+            // Turning the traveler away exiles people[0] and lowers every citizen's happiness.
             if (cityEventManager.gameManager.people.Count > 0) {
                 string exileString = exileText.Replace("{}", cityEventManager.gameManager.people[0].firstName + " " + cityEventManager.gameManager.people[0].lastName);
+                Person exiled = cityEventManager.gameManager.people[0];
+                if (exiled.business != null) {
+                    exiled.business.removeWorker(exiled);
+                }
+                exiled.status = "Abandoned Town";
+                cityEventManager.gameManager.people.Remove(exiled);
+                foreach (Person p in cityEventManager.gameManager.people) {
+                    if ((p.happiness - 10) > 0) {
+                        p.happiness -= 10;
+                    }
+                }
+                cityEventManager.gameManager.uiManager.updateTopBar();
                 cityEventManager.gameManager.dataManager.turnMessagesToAdd.Add("The inhabitants of Trenn were appalled at your cruelty in turning away a starving traveler.");
                 cityEventManager.gameManager.uiManager.populateCityEventResultPanel("Fear and Disgust!", exileString);
             }else {

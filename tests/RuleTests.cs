@@ -33,6 +33,9 @@ public class RuleTests : Play
         Assert.Same(farm.workers[0], farm.owner);
         Assert.Equal("Citizen - Unemployed", owner.status);
         Assert.Equal(8, farm.incomePerTurn);
+        farm.removeWorker(farm.workers[1]);
+        farm.removeWorker(farm.workers[0]);
+        Assert.Equal(0, farm.incomePerTurn);
         Assert.Equal(9, business("Stable", 2).incomePerTurn);
         Assert.Equal(20, business("Weapons", 1).incomePerTurn);
         Assert.Equal(1, new Business("Mill").getMaximumNumberOfWorkers());
@@ -43,7 +46,7 @@ public class RuleTests : Play
     {
         Player.loadScene("game");
         Business farm = business("Farm", 3);
-        var expected = new Dictionary<float, int> { { -0.95f, 8 }, { -0.5f, 3 }, { 0.5f, 22 }, { 0.2f, 11 }, { 0f, 9 } };
+        var expected = new Dictionary<float, int> { { -0.95f, 1 }, { -0.5f, 3 }, { 0.5f, 22 }, { 0.2f, 11 }, { 0f, 9 } };
         foreach (var pair in expected)
         {
             game.market.marketMultiplier = pair.Key;
@@ -171,6 +174,9 @@ public class RuleTests : Play
         Assert.Null(manager.calculateEvents());
         manager.cityEvents[1].chanceOfEvent = 1f;
         Assert.Same(manager.cityEvents[1], manager.calculateEvents());
+        manager.cityEvents[1].chanceOfEvent = 0.4f;
+        manager.cityEvents[2].chanceOfEvent = 1f;
+        for (int i = 0; i < 20; i++) Assert.Same(manager.cityEvents[2], manager.calculateEvents());
         manager.cityEvents = null;
         Assert.Null(manager.calculateEvents());
     }
@@ -206,10 +212,15 @@ public class RuleTests : Play
         Assert.Equal(happiness > 10 ? happiness - 10 : happiness, candidate.happiness);
         Assert.Equal(comfort + 10, candidate.comfortableAtCash);
         Person citizen = hire();
+        Person neighbour = hire();
+        neighbour.happiness = 50;
         game.cityEventManager.cityEvents.Add(new CityEvent(game.cityEventManager) { eventName = "StarvingTraveler", chanceOfEvent = 1f, availableDecisions = new List<string> { "Provide Aid", "Turn Them Away" } });
         run("click closeCityEventResultPanel", "click closeNextTurnPanel", "click advanceToNextTurn", "click cityEventPanel_decisionTwo", "wait 0.1");
         Assert.Contains(citizen.firstName + " " + citizen.lastName + " has chosen to leave", text("cityEventResultDescriptionText"));
-        Assert.Contains(citizen, game.people);
+        Assert.DoesNotContain(citizen, game.people);
+        Assert.Equal("Abandoned Town", citizen.status);
+        Assert.Equal(40, neighbour.happiness);
+        Assert.Equal("1", text("TOPBAR_people"));
     }
 
     [Fact]

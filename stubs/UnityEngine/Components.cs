@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine, written for this project: camera, sprites, 2D box colliders,
-// silent audio, Resources and scene loading.
+// Stand-in for the Unity engine, written for this project: camera, sprites, text assets, 2D box
+// colliders, silent audio, Resources and scene loading.
 using System;
 using System.IO;
 using System.Linq;
@@ -28,6 +28,11 @@ namespace UnityEngine
     }
 
     public class Sprite : Object { }
+
+    public class TextAsset : Object
+    {
+        public string text { get; internal set; }
+    }
 
     public class Renderer : Component
     {
@@ -79,7 +84,13 @@ namespace UnityEngine
             return File.Exists(file) ? new Sprite { name = path } : null;
         }
 
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+        // A TextAsset is Assets/Resources/<path>.txt or .csv, else null.
+        public static T Load<T>(string path) where T : Object
+        {
+            if (typeof(T) != typeof(TextAsset)) return Load(path) as T;
+            string file = new[] { ".txt", ".csv" }.Select(extension => Directory.GetCurrentDirectory() + "/Assets/Resources/" + path + extension).FirstOrDefault(File.Exists);
+            return file == null ? null : new TextAsset { name = path, text = File.ReadAllText(file) } as T;
+        }
 
         public static Object[] FindObjectsOfTypeAll(Type type) { return Player.components(false).Where(type.IsInstanceOfType).ToArray(); }
     }

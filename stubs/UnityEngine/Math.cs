@@ -78,6 +78,8 @@ namespace UnityEngine
         {
             return minInclusive + (float) generator.NextDouble() * (maxInclusive - minInclusive);
         }
+
+        public static int Range(int minInclusive, int maxExclusive) { return generator.Next(minInclusive, maxExclusive); }
     }
 
     public static class Time
