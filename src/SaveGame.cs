@@ -168,16 +168,16 @@ public class SaveGame : MonoBehaviour
     }
 
 	/// <summary>
-	/// numberOfAvailablePeople and taxRate are saved but not restored here.
+	/// Loads into the scene's GameManager, so the running game takes the saved state.
 	/// </summary>
 	public void loadGameManagerInitial(GameManagerSaveState gameManagerSaveState)
 	{
-		// new on a MonoBehaviour gives an object that is not attached to any scene, so Update,
-		// Start and coroutines never run on it.
-		this.gameManager = new GameManager();
+		this.gameManager = FindObjectOfType<GameManager>();
 		this.gameManager.currentTurn = gameManagerSaveState.currentTurn;
 		this.gameManager.maxTurn = gameManagerSaveState.maxTurn;
 		this.gameManager.cash = gameManagerSaveState.cash;
+		this.gameManager.numberOfAvailablePeople = gameManagerSaveState.numberOfAvailablePeople;
+		this.gameManager.taxRate = gameManagerSaveState.taxRate;
 		this.gameManager.people = new List<Person>();
 		foreach (string person in gameManagerSaveState.people)
 		{
@@ -194,7 +194,7 @@ public class SaveGame : MonoBehaviour
 
 	public void loadMarketInitial(MarketSaveState marketSaveState)
 	{
-		this.market = new Market();
+		this.market = this.gameManager.market;
 		this.market.marketMultiplier = marketSaveState.marketMultiplier;
 		this.market.marketAngle = marketSaveState.marketAngle;
 		this.market.chanceOfMarketAngleSameness = marketSaveState.chanceOfMarketAngleSameness;
@@ -205,13 +205,12 @@ public class SaveGame : MonoBehaviour
 		this.market.marketRateOfReturn = marketSaveState.marketRateOfReturn;
 		this.market.marketCalculatedRateOfReturn = marketSaveState.marketCalculatedRateOfReturn;
 
-		// Must run after loadGameManagerInitial, which creates the gameManager this assigns to.
+		// Must run after loadGameManagerInitial, which finds the gameManager this assigns to.
 		this.gameManager.market = this.market;
 	}
 
 	/// <summary>
-	/// Throws if the file is missing. The state is loaded into new instances, not into the ones
-	/// already in the scene.
+	/// Throws if the file is missing. The state is loaded into the scene's GameManager and Market.
 	/// </summary>
 	public void loadSaveFile()
     {
@@ -240,6 +239,7 @@ public class SaveGame : MonoBehaviour
         print("Market currentInvestment: " + this.market.currentInvestment);
         print("Market multiplier: " + this.market.marketMultiplier);
         print("Market rate of return: " + this.market.marketRateOfReturn);
+        this.gameManager.uiManager.updateTopBar();
         float endTime = Time.realtimeSinceStartup - startTime;
         print("Load of savegame completed in " + endTime + " seconds.");
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,8 +26,8 @@ public class Settings : MonoBehaviour
     }
     void Start()
     {
-       // Runs the read a second time. Each call adds another pair of slider listeners, so every
-       // slider change queues several volume updates.
+       // Runs the read a second time. Each call replaces the pair of slider listeners, so every
+       // slider change queues one volume update.
        initializeSliderValues();
     }
 
@@ -74,10 +75,10 @@ public class Settings : MonoBehaviour
             while (!sr.EndOfStream)
             {
                 string[] soundSettings = sr.ReadLine().Split(',');
-                // Each line must hold two values, music then effects. float.Parse uses the current
-                // culture, and save writes with the same culture.
-                musicVolumeSlider.value = float.Parse(soundSettings[0]);
-                soundFXVolumeSlider.value = float.Parse(soundSettings[1]);
+                // Each line must hold two values, music then effects, written and read with a point
+                // as the decimal separator whatever the culture.
+                musicVolumeSlider.value = float.Parse(soundSettings[0], CultureInfo.InvariantCulture);
+                soundFXVolumeSlider.value = float.Parse(soundSettings[1], CultureInfo.InvariantCulture);
             }
         }
     }
@@ -95,6 +96,8 @@ public class Settings : MonoBehaviour
 
     public void addOnChangeListeners() //This adds an on value changed listener to the sliders so that when you drag the slider, it updates the music volume
     {
+        this.musicVolumeSlider.onValueChanged.RemoveAllListeners();
+        this.soundFXVolumeSlider.onValueChanged.RemoveAllListeners();
         this.musicVolumeSlider.onValueChanged.AddListener((float value)=>{
             updateMusicVolume();
         });
@@ -126,7 +129,7 @@ public class Settings : MonoBehaviour
         using (StreamWriter sw = new StreamWriter(currentDirectory + "/Assets/Resources/sound_settings.csv"))
         {
             // Written as music,effects on a single line, matching readSoundConfigFile.
-            sw.Write(this.musicVolumeSlider.value.ToString() + "," + this.soundFXVolumeSlider.value.ToString());
+            sw.Write(this.musicVolumeSlider.value.ToString(CultureInfo.InvariantCulture) + "," + this.soundFXVolumeSlider.value.ToString(CultureInfo.InvariantCulture));
 
         }
         using (StreamWriter sw = new StreamWriter(currentDirectory + "/Assets/Resources/game_settings.csv"))

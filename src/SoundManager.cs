@@ -57,6 +57,7 @@ public class SoundManager : MonoBehaviour
         if (numSoundManagers > 1)
         {
             Destroy(gameObject);
+            return;
         }
 
         Sound.initializeQueues();
@@ -98,8 +99,8 @@ public class SoundManager : MonoBehaviour
         string[] settingsStringLines = settingsString.Split(','); 
         string settingsStringFirstLine = settingsStringLines[0];
         string settingsStringSecondLine = settingsStringLines[1];
-        float musicVolumeLevelFromSettingsFile = float.Parse(settingsStringFirstLine);
-        float soundFXVolumeLevelFromSettingsFile = float.Parse(settingsStringSecondLine);
+        float musicVolumeLevelFromSettingsFile = float.Parse(settingsStringFirstLine, System.Globalization.CultureInfo.InvariantCulture);
+        float soundFXVolumeLevelFromSettingsFile = float.Parse(settingsStringSecondLine, System.Globalization.CultureInfo.InvariantCulture);
         musicVolume = musicVolumeLevelFromSettingsFile;
         soundFXVolume = soundFXVolumeLevelFromSettingsFile;
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -50,9 +51,15 @@ public class JobTests : Play
         run("click openSettingsPanel", "set musicVolumeSlider 0.8", "set soundFXVolumeSlider 0.2", "set helpTextToggle false");
         Assert.Equal(0.8f, sound.musicSource.volume, 3);
         Assert.Equal(0.2f, sound.FXSource.volume, 3);
+        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo) CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
         run("click save");
+        CultureInfo.CurrentCulture = culture;
         Assert.False(shown("settingsPanel"));
         Assert.Equal("0.8,0.2", File.ReadAllText("Assets/Resources/sound_settings.csv"));
+        run("wait 0.1");
+        Assert.Equal(0.8f, sound.musicSource.volume, 3);
         Assert.Equal("False", File.ReadAllText("Assets/Resources/game_settings.csv"));
         Assert.False(Settings.helpTextEnabled);
 
@@ -418,7 +425,12 @@ public class JobTests : Play
         newGame();
         hire();
         game.market.currentInvestment = 120;
+        game.taxRate = 12;
         run("key S");
+        game.cash = 100;
+        game.taxRate = 10;
+        game.market.currentInvestment = 0;
+        hire();
         string saved = File.ReadAllText("SaveGames/testSave.json");
         var package = JsonUtility.FromJson<SaveGame.Package>(saved);
         var state = JsonUtility.FromJson<SaveGame.GameManagerSaveState>(package.gameManagerSaveState);
@@ -431,6 +443,10 @@ public class JobTests : Play
         Assert.Contains("GameManager currentTurn: 1", printed.ToString());
         Assert.Contains("GameManager people: 1", printed.ToString());
         Assert.Contains("Market currentInvestment: 120", printed.ToString());
+        Assert.Equal(12, game.taxRate);
+        Assert.Equal(120f, game.market.currentInvestment);
+        Assert.Single(game.people);
+        Assert.Equal("500K", text("TOPBAR_cash"));
     }
 
     [Fact]

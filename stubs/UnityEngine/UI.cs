@@ -26,6 +26,8 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
 
+        public void RemoveAllListeners() { calls.Clear(); }
+
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in calls.ToArray()) call(arg0); }
     }
 }
