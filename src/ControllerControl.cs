@@ -92,10 +92,11 @@ public class ControllerControl : MonoBehaviour
 
         if (moved)
         {
-            // The cursor is only reset when the rounded position actually changed.
+            // The cursor is only reset when the rounded position actually changed. The mouse
+            // position counts from the bottom and SetCursorPos from the top of the screen.
             if (mouseY != oldY || mouseX != oldX)
             {
-                SetCursorPos(mouseX, mouseY);
+                SetCursorPos(mouseX, Screen.currentResolution.height - mouseY);
             }
         }
 

@@ -169,9 +169,7 @@ public class MarketBarChart : MonoBehaviour
     }
 
     /// <summary>
-    /// The ranges leave gaps, for example -0.019 to -0.01 and -0.069 to -0.07, and values at or
-    /// below -0.12. Those values fall through to neutralColor, and no range returns
-    /// moderatePositiveColor.
+    /// The negative ranges meet end to end, and no range returns moderatePositiveColor.
     /// </summary>
     public Color barColor(float quantity)
     {
@@ -181,17 +179,17 @@ public class MarketBarChart : MonoBehaviour
         }
 
         
-        if(quantity > -0.12f && quantity <= -0.07f)
+        if(quantity <= -0.07f)
         {
             return strongNegativeColor;
         }
 
-        if(quantity >= -0.069f && quantity <= -0.03f)
+        if(quantity > -0.07f && quantity <= -0.03f)
         {
             return moderateNegativeColor;
         }
 
-        if(quantity >= -0.029f && quantity <= -0.019)
+        if(quantity > -0.03f && quantity <= -0.01f)
         {
             return lightNegativeColor;
         }

@@ -135,8 +135,6 @@ public class TurnSummaryPaginator : MonoBehaviour
     public void addTurnAndPage() {
         // Always increment index to get latest turn
         turnIndex++;
-        currentPage++;
-        displayedPage++;
         // Create turn by appending additional text above
         Page currentPageObject;
         DataManager.Turn turn = turnData[turnIndex];
@@ -145,6 +143,8 @@ public class TurnSummaryPaginator : MonoBehaviour
         {
             return;
         }
+        currentPage++;
+        displayedPage++;
         
         // Ensure the current page index is within bounds
         if (currentPage > pages.Count - 1)
@@ -187,7 +187,7 @@ public class TurnSummaryPaginator : MonoBehaviour
 
         hideButtonsOnFirst();
         // Update UI Text with any changes each time we write a turn message
-        dataManager.uiManager.updateTurnSummaryText(nextPageText);
+        dataManager.uiManager.updateTurnSummaryText(currentPageObject.text);
 
     }
 }

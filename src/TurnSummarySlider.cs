@@ -103,8 +103,8 @@ public class TurnSummarySlider : MonoBehaviour
             if (uiManager.turnSummaryText.color.a < 255) {
                 uiManager.turnSummaryText.color = updateAlpha(0.01f);
             }
-            // End animation
-            if (Mathf.Abs(gameObject.transform.position.y - expandedPosition.y) <= .3f)
+            // End animation within .3 of the target, or past it after a long frame
+            if (gameObject.transform.position.y >= expandedPosition.y - .3f)
             {
                 uiManager.turnSummaryText.color = expandedTurnSummaryTextColor;
                 nextTurnText.color = expandedTurnSummaryTextColor;
@@ -135,8 +135,8 @@ public class TurnSummarySlider : MonoBehaviour
                 // Subtracting 50 per frame takes alpha to zero or below in one frame.
                 uiManager.turnSummaryText.color = updateAlpha(-50f);
             }
-            // End animation
-            if (Mathf.Abs(gameObject.transform.position.y - startingPosition.y) <= .3f)
+            // End animation within .3 of the start, or past it after a long frame
+            if (gameObject.transform.position.y <= startingPosition.y + .3f)
             {
                 // Snaps both objects to their exact starting positions so repeated cycles do not
                 // drift.

@@ -1374,8 +1374,9 @@ public class UIManager : MonoBehaviour
         int index = 0;
         for (int i = 0, n = gameManager.people.Count; i < n; i++)
         {
-            // The status must match this exact string for a person to be shown.
-            if (gameManager.people[i].status == "Citizen - Unemployed")
+            // The status must match this exact string for a person to be shown, and only the 25
+            // spots get an icon.
+            if (gameManager.people[i].status == "Citizen - Unemployed" && index < unemployedPeoplePositions.Length)
             {
                 instantiateUnemployedPersonIcon(gameManager.people[i], index);
                 index++;

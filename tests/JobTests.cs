@@ -231,6 +231,10 @@ public class JobTests : Play
         Assert.Same(hotel.business, person.business);
         Assert.Empty(farm.business.workers);
         Assert.Equal("ingame", game.currentMode);
+        run("click closeBlackSidePanel", "click displayPeoplePanel");
+        for (int i = 0; i < 26; i++) run("click addPersonToCity");
+        run("click closePeoplePanel", "click displayUnemployedPeoplePanel");
+        Assert.Equal(25, ui.unemployedPeopleIcons.Count);
     }
 
     [Fact]
@@ -315,6 +319,14 @@ public class JobTests : Play
         Assert.StartsWith("Turn 3", text("turnSummaryText"));
         run("click nextPageButton");
         Assert.StartsWith("Turn 4", text("turnSummaryText"));
+        run("click TURN_SUMMARY_BUTTON", "wait 1");
+        Assert.True(slider.collapsed);
+        Assert.Equal(-4.5f, ui.TURN_SUMMARY_BUTTON.transform.position.y);
+        // Faster slides take the steps of long frames, which jump past the .3 window.
+        slider.animationSpeed = 1300f;
+        run("click TURN_SUMMARY_BUTTON", "wait 1");
+        Assert.True(slider.expanded);
+        slider.animationSpeed = 1000f;
         run("click TURN_SUMMARY_BUTTON", "wait 1");
         Assert.True(slider.collapsed);
         Assert.Equal(-4.5f, ui.TURN_SUMMARY_BUTTON.transform.position.y);

@@ -161,6 +161,12 @@ public class RuleTests : Play
         Assert.Equal(1, paginator.displayedPage);
         Assert.False(shown("previousPageButton"));
         Assert.True(shown("nextPageButton"));
+        data.turnData.Add(new DataManager.Turn());
+        paginator.addTurnAndPage();
+        data.turnData.Add(new DataManager.Turn { turnMessage = string.Join("\n", Enumerable.Repeat(line, 5)) });
+        paginator.addTurnAndPage();
+        Assert.Equal(new[] { 400, 100 }, paginator.pages.Skip(5).Select(p => p.textLength));
+        Assert.Equal(line + "\n", ui.turnSummaryText.text);
     }
 
     [Fact]
