@@ -194,6 +194,7 @@ public class SaveGame : MonoBehaviour
 
 	public void loadMarketInitial(MarketSaveState marketSaveState)
 	{
+		// Must run after loadGameManagerInitial, which finds the gameManager this reads.
 		this.market = this.gameManager.market;
 		this.market.marketMultiplier = marketSaveState.marketMultiplier;
 		this.market.marketAngle = marketSaveState.marketAngle;
@@ -204,9 +205,6 @@ public class SaveGame : MonoBehaviour
 		this.market.currentInvestment = marketSaveState.currentInvestment;
 		this.market.marketRateOfReturn = marketSaveState.marketRateOfReturn;
 		this.market.marketCalculatedRateOfReturn = marketSaveState.marketCalculatedRateOfReturn;
-
-		// Must run after loadGameManagerInitial, which finds the gameManager this assigns to.
-		this.gameManager.market = this.market;
 	}
 
 	/// <summary>

@@ -163,7 +163,6 @@ public class TurnSummaryPaginator : MonoBehaviour
         // As long as we have not exceeded char capacity for a page, keep the current
         // page object instance, appending new text.
         // When we run out of room a new page is made
-        string nextPageText = turn.turnMessage;
         foreach (string turnMessageLine in turn.turnMessage.Split('\n')) {
             // The +1 counts the added newline. For example, with charactersPerPage 420, a page at
             // 400 characters and a 19-character line gives 400 + 1 + 19 = 420, which is not under
