@@ -153,12 +153,11 @@ public class BusinessGraphic : MonoBehaviour {
 			_mousePos.z = 0;
 			Vector3 relativeMousePos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
 			relativeMousePos.z = 0;
-			Vector3 _mousePos2 = new Vector3(_mousePos.x, _mousePos.y, 0f);
 			
 			if(relativeMousePos.x <= .50f){
-				uiManager.blackSidePanel.GetComponent<RectTransform>().transform.position = new Vector3(_mousePos2.x + 5f, _mousePos2.y, 1f);
+				uiManager.blackSidePanel.GetComponent<RectTransform>().transform.position = new Vector3(_mousePos.x + 5f, _mousePos.y, 1f);
 			} else if (relativeMousePos.x > .50f){
-				uiManager.blackSidePanel.GetComponent<RectTransform>().transform.position = new Vector3(_mousePos2.x - 5f, _mousePos2.y, 1f);
+				uiManager.blackSidePanel.GetComponent<RectTransform>().transform.position = new Vector3(_mousePos.x - 5f, _mousePos.y, 1f);
 			}
 		}
 	}

@@ -135,7 +135,7 @@ public class GameManager: MonoBehaviour {
         // Hint panel width is the same as the resolution width
         var hintPanelWidth = resolutionX;
         // Hint panel height is 5% of the total resolution height
-        var hintPanelHeight = Convert.ToInt32(((float) resolutionY) * 0.05f);
+        var hintPanelHeight = Convert.ToInt32(resolutionY * 0.05f);
     }
 
     // Investment panel functions
@@ -235,13 +235,11 @@ public class GameManager: MonoBehaviour {
     // This is for rendering, not for value evaluation.
     public 	BusinessGraphic prepareBuildMode() {
         buildSoundPlayed = false;
-        var type = currentBuildType;
-        currentBuildObject = Instantiate(Resources.Load(type)) as GameObject;
+        currentBuildObject = Instantiate(Resources.Load(currentBuildType)) as GameObject;
         // Keeps track of the currently being built building graphic instance so we don't have two follow us around.
         BusinessGraphic currentBusinessGraphic = (BusinessGraphic) currentBuildObject.GetComponent("BusinessGraphic");
         currentBusinessGraphic.typeToInitialize = currentBuildType;  // Set the type so we get the right business sprite later
         this.currentBusinessGraphic = currentBusinessGraphic;
-        var uiManager = this.uiManager;
         var turnSummarySlider = uiManager.TURN_SUMMARY_BUTTON.GetComponent<TurnSummarySlider>();
         if (turnSummarySlider.expanded) {
             uiManager.displayTurnSummary();
@@ -255,9 +253,7 @@ public class GameManager: MonoBehaviour {
     /// tracks the mouse.
     /// </summary>
     public void buildMode() {
-        var camera = Camera.main;
-        var mouse = Input.mousePosition;
-        var screenPoint = camera.ScreenToWorldPoint(mouse);
+        var screenPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // ScreenToWorldPoint takes z from the camera, so it is flattened to 0 to keep the preview
         // on the 2D plane.
         screenPoint.z = 0;
@@ -265,16 +261,14 @@ public class GameManager: MonoBehaviour {
         // Places a business
         if (Input.GetKeyDown(KeyCode.Mouse0) && !buildInProgress && !currentBusinessGraphic.buildRestricted) {
             buildInProgress = true;
-            MonoBehaviour oldBusinessGraphic = (MonoBehaviour) currentBusinessGraphic;
-            oldBusinessGraphic.enabled = false;
+            currentBusinessGraphic.enabled = false;
             // When the build cannot be afforded, updateCashFromBuildingBuy already calls
             // escapeBuildMode, so escape runs twice; the second call is harmless because the
             // fields are already null.
             if (updateCashFromBuildingBuy()) {
                 currentBusinessGraphic.typeToInitialize = currentBuildType;
                 currentBuildObject.transform.parent = uiManager.townView.transform;
-                MonoBehaviour newBusinessGraphic = (MonoBehaviour) currentBusinessGraphic;
-                newBusinessGraphic.enabled = true;
+                currentBusinessGraphic.enabled = true;
                 currentBusinessGraphic.built = true;
                 currentBuildObject.SetActive(true);
                 currentBusinessGraphic.business = createBusiness(currentBuildType);
@@ -682,8 +676,7 @@ public class GameManager: MonoBehaviour {
         business.cash = business.cash + income;
         // Tax is rounded to a whole number. For example, 47 income at a 10% rate gives 4.7, which
         // rounds to 5. Convert uses banker's rounding, so 2.5 becomes 2.
-        double currentTaxCash = Convert.ToInt32((double) income * 0.01 * taxRate);
-        return Convert.ToInt32(currentTaxCash);
+        return Convert.ToInt32(income * 0.01 * taxRate);
     }
 
     /// <summary>

@@ -11,7 +11,6 @@ public class HelpText : MonoBehaviour {
 
     void Awake() {
         checkHelpText();
-        var gameObject = this.gameObject;
         // The help objects start hidden. This only runs when checkHelpText has left the object
         // active.
         if (gameObject.activeSelf) {  // Make sure the game object is active before we set it inactive
@@ -29,18 +28,15 @@ public class HelpText : MonoBehaviour {
 
     public void checkHelpText() {
         if (!Settings.helpTextEnabled) {
-            var gameObject = this.gameObject;
             gameObject.SetActive(false);
         } else {
-            var gameObject = this.gameObject;
             gameObject.SetActive(true);
         }
     }
 
     public void showObjects(bool showObjects) {
         for (int i = 0, len = this.objectsToHide.Count; i < len; i++) {
-            var objectAdjust = this.objectsToHide[i];
-            objectAdjust.SetActive(showObjects);
+            this.objectsToHide[i].SetActive(showObjects);
         }
     }
 

@@ -88,9 +88,8 @@ public class Hint: MonoBehaviour {
         if (this.gameManager.market.marketRateOfReturn < 0f && this.gameManager.market.currentInvestment > 0) {
             return "The market is currently returning a negative rate of return! Consider selling off your market investment to minimize your losses and to add to cash holdings until the market recovers.";
         }
-        var totalExpenses = this.gameManager.totalExpenseFromLastTurn;
         // The condition means cash exceeds last turn's expenses by more than 30.
-        if (this.gameManager.market.marketRateOfReturn > 0.05 && this.gameManager.market.currentInvestment < 200 && this.gameManager.cash > 40 && ((int) ((float) this.gameManager.cash) - totalExpenses) > 30) {
+        if (this.gameManager.market.marketRateOfReturn > 0.05 && this.gameManager.market.currentInvestment < 200 && this.gameManager.cash > 40 && (this.gameManager.cash - this.gameManager.totalExpenseFromLastTurn) > 30) {
             return "Consider investing more in the market, as it's making a great rate of return right now! You can bring city cash holdings down to 40K.";
         }
         return "Looks like you're doing good! There are no hints to provide you.";

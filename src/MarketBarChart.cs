@@ -157,11 +157,6 @@ public class MarketBarChart : MonoBehaviour
             if(gameManager.dataManager.turnData[i] != null)
             {
                 barToAmount.Add(key, gameManager.dataManager.turnData[i].marketRateOfReturn);
-
-                
-                float turnMarketRateOfReturn;
-
-                barToAmount.TryGetValue(key, out turnMarketRateOfReturn);
             }
             // The key moves left even for null turns, which leaves a hidden gap in the chart.
             key -= 1;

@@ -12,7 +12,7 @@ public class TestGame : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        gameManager = FindObjectOfType<GameManager>().GetComponent<GameManager>();
+        gameManager = FindObjectOfType<GameManager>();
         StartCoroutine(testEndgameCityEventBug());
     }
 

@@ -936,7 +936,7 @@ public class UIManager : MonoBehaviour
     {
         blackSidePanel_nameOfBusiness.text = business.name;
         blackSidePanel_NumberOfWorkers.text = business.numberOfWorkers.ToString() + " / " + business.getMaximumNumberOfWorkers().ToString();
-        bool hasOwner = (business.owner != null) ? true : false;
+        bool hasOwner = business.owner != null;
         string businessOwner = "";
         if (hasOwner)
         {
