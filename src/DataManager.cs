@@ -63,58 +63,58 @@ public class DataManager : MonoBehaviour
 
     public string turnMessage(Turn turn, Turn previousTurn){
         string turnMessage = "Turn " + turn.turnNumber + "\n\n";
-        // The header is kept in turnMessage so line 485 can tell whether any change line was
-        // added.
-        string peopleMessagePart = turnMessage;
+        // The header is kept in turnMessage so the check below can tell whether any change line
+        // was added.
+        string fullTurnMessage = turnMessage;
         string toString = " to ";
         string currencySymbol = "K";
 
         //population message
         if(turn.people.Count > previousTurn.people.Count){
-            peopleMessagePart = peopleMessagePart + 
+            fullTurnMessage = fullTurnMessage + 
                 "The City of Trenn's population increased by " + (turn.people.Count - previousTurn.people.Count) + ".\n";
         } else if(turn.people.Count < previousTurn.people.Count){
-            peopleMessagePart = peopleMessagePart + 
+            fullTurnMessage = fullTurnMessage + 
                 "The City of Trenn's populaton decreased by " + (previousTurn.people.Count - turn.people.Count) + ".\n";
         }
 
         //cash message
         string cashMessagePart = previousTurn.cash + currencySymbol + toString + turn.cash + currencySymbol + ".\n";
         if(turn.cash > previousTurn.cash){
-            peopleMessagePart = peopleMessagePart + 
+            fullTurnMessage = fullTurnMessage + 
                 "City cash increased from " + cashMessagePart;
         }
         if(turn.cash < previousTurn.cash){
-            peopleMessagePart = peopleMessagePart + 
+            fullTurnMessage = fullTurnMessage + 
                 "City cash decreased from " + cashMessagePart;
         }
 
         //market message
         string marketMessagePart = previousTurn.currentMarketInvestment + currencySymbol + toString + turn.currentMarketInvestment + currencySymbol + ".\n";
         if(turn.currentMarketInvestment > previousTurn.currentMarketInvestment){
-            peopleMessagePart = peopleMessagePart + 
+            fullTurnMessage = fullTurnMessage + 
                 "City market investment increased from " + marketMessagePart;
         }
         if(turn.currentMarketInvestment < previousTurn.currentMarketInvestment){
-            peopleMessagePart = peopleMessagePart + 
+            fullTurnMessage = fullTurnMessage + 
                 "City market investment decreased from " + marketMessagePart;
         }
         // Equal only when population, cash and market investment all stayed the same.
-        if(peopleMessagePart == turnMessage)
+        if(fullTurnMessage == turnMessage)
         {
-            peopleMessagePart += "No changes in cash, market holdings, or population.\n";
+            fullTurnMessage += "No changes in cash, market holdings, or population.\n";
         }
 
         foreach(string message in turnMessagesToAdd)
         {
-            peopleMessagePart += message;
-            peopleMessagePart += "\n";
+            fullTurnMessage += message;
+            fullTurnMessage += "\n";
         }
         // Queued event messages are attached to one turn only, then cleared.
         turnMessagesToAdd.Clear();
 
-        turn.turnMessage = peopleMessagePart;
-        return peopleMessagePart;
+        turn.turnMessage = fullTurnMessage;
+        return fullTurnMessage;
     }
 
     public int getPopulationGain(){

@@ -547,14 +547,14 @@ public class GameManager: MonoBehaviour {
                 // The event is created with chance 1.0, so it fires whenever the expense is 0 and
                 // the city has two or more people.
                 if (expense.amount == 0 && people.Count > 1) {  // Ensure city has 2+ people for this event to fire
-                    CityEvent waterDefundedEvent = new CityEvent(cityEventManager) {
+                    CityEvent wasteDefundedEvent = new CityEvent(cityEventManager) {
                         eventName = "WasteDefunded",
                         uiPanelTitle = "Waste Overflow",
                         uiPanelDescription = "Because waste management has been completely de-funded, citizen waste has begun to overflow from the sewage system into the streets. This is becoming dangerous and could soon lead to disease. \n\nWaste management should be re-funded to avoid the breakout of disease and other health problems.",
                         availableDecisions = new List<string>{"Fund waste", "Continue without action"},
                         chanceOfEvent = 1.0f
                     };
-                    shortfallEvents.Add(waterDefundedEvent);
+                    shortfallEvents.Add(wasteDefundedEvent);
                 }
             }
             if (expense.type == "Water") {

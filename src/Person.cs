@@ -31,19 +31,19 @@ public class Person
     {
         // Integer division: at max 100 the bands are below 33 Unhappy, 33 to 65 Content, and 66
         // and up Delighted.
-        int thirdlyHappiness = this.maxHappiness / 3;
-        int secondaryHappiness = thirdlyHappiness * 2;
+        int oneThirdHappiness = this.maxHappiness / 3;
+        int twoThirdsHappiness = oneThirdHappiness * 2;
 
 
-        if (happiness < thirdlyHappiness)
+        if (happiness < oneThirdHappiness)
         {
             return "Unhappy";
         }
-        else if (happiness >= thirdlyHappiness && happiness < secondaryHappiness)
+        else if (happiness >= oneThirdHappiness && happiness < twoThirdsHappiness)
         {
             return "Content";
         }
-        else if (happiness >= secondaryHappiness)
+        else if (happiness >= twoThirdsHappiness)
         {
             return "Delighted";
         }

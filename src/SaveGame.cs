@@ -238,7 +238,7 @@ public class SaveGame : MonoBehaviour
         print("Market multiplier: " + this.market.marketMultiplier);
         print("Market rate of return: " + this.market.marketRateOfReturn);
         this.gameManager.uiManager.updateTopBar();
-        float endTime = Time.realtimeSinceStartup - startTime;
-        print("Load of savegame completed in " + endTime + " seconds.");
+        float elapsedTime = Time.realtimeSinceStartup - startTime;
+        print("Load of savegame completed in " + elapsedTime + " seconds.");
     }
 }

@@ -96,11 +96,11 @@ public class SoundManager : MonoBehaviour
     {
         string path = System.IO.Directory.GetCurrentDirectory() + "/Assets/Resources/sound_settings.csv";
         var settingsString = System.IO.File.ReadAllText(path);    
-        string[] settingsStringLines = settingsString.Split(','); 
-        string settingsStringFirstLine = settingsStringLines[0];
-        string settingsStringSecondLine = settingsStringLines[1];
-        float musicVolumeLevelFromSettingsFile = float.Parse(settingsStringFirstLine, System.Globalization.CultureInfo.InvariantCulture);
-        float soundFXVolumeLevelFromSettingsFile = float.Parse(settingsStringSecondLine, System.Globalization.CultureInfo.InvariantCulture);
+        string[] settingsStringValues = settingsString.Split(','); 
+        string settingsStringFirstValue = settingsStringValues[0];
+        string settingsStringSecondValue = settingsStringValues[1];
+        float musicVolumeLevelFromSettingsFile = float.Parse(settingsStringFirstValue, System.Globalization.CultureInfo.InvariantCulture);
+        float soundFXVolumeLevelFromSettingsFile = float.Parse(settingsStringSecondValue, System.Globalization.CultureInfo.InvariantCulture);
         musicVolume = musicVolumeLevelFromSettingsFile;
         soundFXVolume = soundFXVolumeLevelFromSettingsFile;
     }
