@@ -789,7 +789,7 @@ public class GameManager: MonoBehaviour {
         // The happier someone is, the less likely they are to take new jobs
         // The more dissatisfied someone is, the more likely they are to take almost any job
         float jobOfferCertaintyCashAdditionFactor = 0.01f;
-        float personHappinessFromMax = 100f - currentAvailablePerson.happiness;
+        float personHappinessFromMax = currentAvailablePerson.maxHappiness - currentAvailablePerson.happiness;
         float increasedJobOfferRandomFactor = personHappinessFromMax * jobOfferCertaintyCashAdditionFactor;
         float withHappinessRandomFactor = usedToHaveCash + increasedJobOfferRandomFactor;
         // Make person more likely to accept low and high offers if they are more destitute
@@ -810,7 +810,7 @@ public class GameManager: MonoBehaviour {
             people.Add(currentAvailablePerson);
             currentAvailablePerson.status = "Citizen - Unemployed";
             // Happiness increases when they join the town (they've got a job!)
-            if (currentAvailablePerson.happiness + 10 <= 100) {
+            if (currentAvailablePerson.happiness + 10 <= currentAvailablePerson.maxHappiness) {
                 currentAvailablePerson.happiness = (currentAvailablePerson.happiness + 10);
             }
             dataManager.turnMessagesToAdd.Add(currentAvailablePerson.firstName + " " + currentAvailablePerson.lastName + " was happy to accept your offer to join Trenn.");

@@ -100,7 +100,7 @@ public class TurnSummarySlider : MonoBehaviour
             // Move the background
             bodyBackground.transform.position += movementVector;
             // Fade the text in
-            if (uiManager.turnSummaryText.color.a < 255) {
+            if (uiManager.turnSummaryText.color.a < MAX) {
                 uiManager.turnSummaryText.color = updateAlpha(0.01f);
             }
             // End animation within .3 of the target, or past it after a long frame
